@@ -1,0 +1,516 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using LiteDB;
+using GarreVex.Windows.Classes;
+using System.Text.RegularExpressions;
+using System.Linq.Expressions;
+
+namespace GarreVex.Windows.DataAccessLayer
+{
+    /// <summary>
+    /// Stores a typed collection untyped, together with its element type, so one list can cache
+    /// collections of any T.
+    /// </summary>
+    public class LiteCollectionItem
+    {
+        public LiteCollectionItem()
+        {
+        }
+        public void Set<T>(LiteCollection<T> collection)
+        {
+            Collection = collection;
+            CollectionType = typeof(T);
+        }
+        public object Collection { get; set; }
+        public Type CollectionType { get; set; }
+    }
+
+
+	/// <summary>
+	/// All access to DataBase is serialised on dbAccessLock, except the load and query methods that
+	/// take no lock.
+	/// </summary>
+	public class LiteDBContainer : IDataBaseContainer
+	{
+		LiteDatabase DataBase;
+		DataBaseConfig Config { get; set; }
+		bool? initializedPreventOverwriteSetting;
+		readonly object dbAccessLock = new object();
+
+		public List<LiteCollectionItem> CollectionItems = new List<LiteCollectionItem>();
+		    
+
+		public LiteDBContainer(DataBaseConfig config)
+        {
+            Config = config;
+            Initialize();
+        }
+        public void Initialize()
+        {
+            ConnectToDataBase();
+            if (Config.ResartConnectionPeriodically)
+            {
+                PeriodicTask.Run(RestartConnection, TimeSpan.FromSeconds(Config.ReconnectDataBaseAfterSeconds));
+            }
+        }
+        void ConnectToDataBase()
+        {
+            lock (dbAccessLock)
+            {
+                var mapper = new BsonMapper();
+                // A reconnect replaces DataBase without disposing the previous instance.
+                DataBase = new LiteDatabase(Config.GetConnectionString(), mapper);
+                DataBase.Mapper.EmptyStringToNull = Config.EmptyStringToNull;
+                DataBase.Mapper.TrimWhitespace = false;
+            }
+        }
+        void RestartConnection()
+        {
+            ConnectToDataBase();
+        }
+        public void Close()
+        {
+            lock(dbAccessLock)
+				DataBase.Dispose();
+		}
+        /// <summary>
+        /// Returns Success for null or for nothing to save. With PreventOverwrite, each item is
+        /// checked on its own, so some items can be saved while others are rejected in the same
+        /// call.
+        /// </summary>
+        public DataBaseRequestResponse Upsert<T>(IEnumerable<T> documents) where T: IChangeableObject, IDataBaseIdentifiable
+        {
+            var response = new DataBaseRequestResponse() { Type = ResponseType.Success };
+
+			if (documents == null)
+				return response;
+
+			List<T> toSave;
+            if (Config.OnlySaveChangedObjects)
+                toSave = documents.ToList().Where(x => x.HasChanged).ToList();
+            else
+                toSave = documents.ToList();
+
+            if (toSave.Count > 0)
+            {
+                lock (dbAccessLock)
+                {
+                    var table = GetLiteCollection<T>();
+                    if (Config.PreventOverwrite)
+                    {
+                        int counter = 0;
+                        foreach (var item in toSave)
+                        {
+                            var obj = table.FindById(item.GetID());
+
+                            // The stored copy is newer than this in-memory one: it is kept, and
+                            // the item is returned with the stored date so the caller can resolve
+                            // the conflict.
+                            if (obj != null && obj.LastSaved > item.LastSaved)
+                            {
+								response.Type = ResponseType.Fail_DataBaseOverWritePrevented;
+								response.AddObject(item, obj.LastSaved);
+							}
+                            else
+                            {
+                                // The order attempt, upsert, success matters: if Upsert throws,
+                                // ReportSaveSuccess never runs and the item stays changed.
+                                item.ReportSaveAttempt();
+                                table.Upsert(item);
+                                item.ReportSaveSuccess();
+                                counter++;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        foreach (var obj in toSave)
+                        {
+                            obj.ReportSaveAttempt();
+                        }
+                        // Without overwrite prevention, the whole batch goes to LiteDB in a single
+                        // upsert.
+                        table.Upsert(toSave);
+                        foreach (var obj in toSave)
+                        {
+                            obj.ReportSaveSuccess();
+                        }
+                    }
+                }
+            }
+            return response;
+        } 
+        /// <summary>
+        /// Same rules as the batch overload, for one document. A null document throws when
+        /// HasChanged is read.
+        /// </summary>
+        public DataBaseRequestResponse Upsert<T>(T document) where T: IChangeableObject, IDataBaseIdentifiable
+        {
+            var response = new DataBaseRequestResponse() { Type = ResponseType.Success };
+			if (document.HasChanged || !Config.OnlySaveChangedObjects)
+            {
+                lock (dbAccessLock)
+                {
+                    var table = GetLiteCollection<T>();
+                    if (Config.PreventOverwrite)
+                    {
+                        var obj = table.FindById(document.GetID());
+                        if (obj != null && obj.LastSaved > document.LastSaved)
+                        {
+                            response.Type = ResponseType.Fail_DataBaseOverWritePrevented;
+                            response.AddObject(document, obj.LastSaved);
+                        }
+                        else
+                        {
+                            document.ReportSaveAttempt();
+                            table.Upsert(document);
+                            document.ReportSaveSuccess();
+                        }
+                    }
+                    else
+                    {
+                        document.ReportSaveAttempt();
+                        table.Upsert(document);
+                        document.ReportSaveSuccess();
+                    }
+                }
+            }
+            return response;
+        }
+        public void Delete<T>(T document) where T : IDataBaseIdentifiable
+        {
+            lock (dbAccessLock)
+            {
+                var table = GetLiteCollection<T>();
+                table.Delete(document.GetID());
+            }
+        }
+        /// <summary>
+        /// When access restriction is respected, only documents whose HasAccess accepts RequestorID
+        /// are returned. Every loaded item then gets OnObjectLoadedFromDataBase, so it counts as
+        /// loaded.
+        /// </summary>
+        public IEnumerable<T> LoadCollection<T>(string RequestorID, bool includeAll = false) where T : IAccessRestricted, IChangeableObject
+        {
+
+            LiteCollection<T> table = GetLiteCollection<T>();
+            if (includeAll)
+                table = table.IncludeAll();
+
+            List<T> result;
+            if (Config.RespectAccessRestriction)
+                result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+            else
+                result = table.FindAll().ToList();
+            ReportOnLoaded(result);
+			return result;
+        }
+        public IEnumerable<T> LoadCollection<T,K>(string RequestorID, List<Expression<Func<T,K>>> includes) where T : IAccessRestricted, IChangeableObject where K: IAccessRestricted, IChangeableObject
+        {
+            LiteCollection<T> table = GetLiteCollection<T>();
+            // The result of Include is discarded here.
+            foreach (var include in includes)
+            {
+                table.Include(include);
+            }
+            List<T> result;
+            if (Config.RespectAccessRestriction)
+                result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+            else
+                result = table.FindAll().ToList();
+            ReportOnLoaded(result);
+			return result;
+        }
+        /// <summary>
+        /// Reads an explicitly named table and bypasses the type-to-table cache.
+        /// </summary>
+        public IEnumerable<T> LoadCollection<T>(string tableName, string RequestorID) where T : IAccessRestricted, IChangeableObject
+        {
+            LiteCollection<T> table = GetLiteCollection<T>(tableName);
+            table = table.IncludeAll();
+
+            List<T> result;
+            if (Config.RespectAccessRestriction)
+                result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+            else
+                result = table.FindAll().ToList();
+            ReportOnLoaded(result);
+			return result;
+        }
+        public IEnumerable<T> LoadCollection<T>(string RequestorID, string[] includePaths) where T : IAccessRestricted, IChangeableObject
+        {
+			lock (dbAccessLock)
+			{
+				LiteCollection<T> table = GetLiteCollection<T>();
+				table = table.Include(includePaths);
+				List<T> result;
+				if (Config.RespectAccessRestriction)
+					result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+				else
+					result = table.FindAll().ToList();
+				ReportOnLoaded(result);
+				return result;
+			}
+        }
+        /// <summary>
+        /// Returns a lazy Find result, so it is enumerated after the lock is released. No load
+        /// notification is sent.
+        /// </summary>
+        public IEnumerable<T> LoadUnchangableCollection<T>(bool includeAll = true)
+        {
+			lock (dbAccessLock)
+			{
+				LiteCollection<T> table = GetLiteCollection<T>();
+				if (includeAll)
+					table = table.IncludeAll();
+				return table.FindAll();
+			}
+        }
+        /// <summary>
+        /// The collection for each type is cached on first use. The type must be present in
+        /// TypeTableNameMapping, or a KeyNotFoundException is thrown.
+        /// </summary>
+        LiteCollection<T> GetLiteCollection<T>()
+        {
+            var collValue = CollectionItems.Find(x => x.CollectionType == typeof(T));
+            if (collValue != null)
+                return (LiteCollection<T>)collValue.Collection;
+            else
+            {
+                var tableName = Config.TypeTableNameMapping[typeof(T)];
+                var coll = DataBase.GetCollection<T>(tableName);
+                var item = new LiteCollectionItem();
+                item.Set(coll);
+                CollectionItems.Add(item);
+                return coll;
+            }
+        }
+        LiteCollection<T> GetLiteCollection<T>(string tableName)
+        {
+            return DataBase.GetCollection<T>(tableName);
+        }
+        //crud end
+        
+        //mapping
+
+        public void SetMapper<T, K>(Expression<Func<T, K>> property) where T : IChangeableObject where K : IChangeableObject
+        {
+            lock (dbAccessLock)
+            {
+                BsonMapper.Global
+                    .Entity<T>()
+                    .DbRef(property, Config.TypeTableNameMapping[typeof(K)]);
+            }
+        }
+        public void SetMapperEnumerable<T, K>(Expression<Func<T, K>> property) where T : IChangeableObject 
+        {
+            lock (dbAccessLock)
+            {
+                BsonMapper.Global
+                    .Entity<T>()
+                    .DbRef(property, Config.TypeTableNameMapping[typeof(K)]);
+            }
+        }
+        public void MapId<T>(Expression<Func<T, string>> id)
+        {
+            lock (dbAccessLock)
+            {
+                DataBase.Mapper.Entity<T>().Id(id);
+            }
+        }
+        
+        public void Ignore<T, K>(Expression<Func<T, K>> property)
+        {
+            lock (dbAccessLock)
+            {
+                DataBase.Mapper
+                   .Entity<T>()
+                   .Ignore(property);
+            }
+        }
+
+        /// <summary>
+        /// Any error, including a type that has no mapping, is swallowed without a trace.
+        /// </summary>
+        public void EnsureIndex<TableType>(string fieldName, bool unique = false)
+        {
+            try
+            {
+                var table = GetLiteCollection<TableType>();
+                if (table != null)
+                    table.EnsureIndex(fieldName, unique);
+            }
+            catch { }
+        }
+        public IEnumerable<T> Query<T>(Query query, bool includeAll = true)
+        {
+            var table = GetLiteCollection<T>();
+            if (includeAll)
+                table = table.IncludeAll();
+            return table.Find(query);
+        }
+        /// <summary>
+        /// Stores the current value so that ResetPreventOverwriteSetting can restore it. Two calls
+        /// in a row store the first override, not the original value.
+        /// </summary>
+        public void SetOverwritePreventionSetting(bool stateToSet)
+        {
+            initializedPreventOverwriteSetting = Config.PreventOverwrite;
+            Config.PreventOverwrite = stateToSet;
+        }
+        public void ResetPreventOverwriteSetting()
+        {
+            if (initializedPreventOverwriteSetting != null)
+            {
+                Config.PreventOverwrite = initializedPreventOverwriteSetting.Value;
+                initializedPreventOverwriteSetting = null;
+            }
+        }
+		/// <summary>
+		/// Drops every collection, including file storage collections, because all names are
+		/// listed.
+		/// </summary>
+		public void DeleteAllData()
+		{
+			lock (dbAccessLock)
+			{
+				foreach (var item in DataBase.GetCollectionNames().ToList())
+				{
+					DataBase.DropCollection(item);
+				}
+			}
+		}
+        void ReportOnLoaded<T>(List<T> collection) where T : IChangeableObject
+        {
+            foreach (var item in collection)
+                item.OnObjectLoadedFromDataBase();
+        }
+        //mapping end
+
+        //files
+        public LiteFileInfo UploadFile(string fileId, string sourceLocation, bool overWrite = false)
+        {
+			lock (dbAccessLock)
+			{
+				if (!File.Exists(sourceLocation))
+					throw new FileNotFoundException("SourceFile does not exist", sourceLocation);
+				if (!overWrite && DataBase.FileStorage.Exists(fileId))
+					fileId = ValidateFileId(fileId);
+				return DataBase.FileStorage.Upload(fileId, sourceLocation);
+			}
+        }
+        /// <summary>
+        /// Example: "doc" becomes "doc" if unused, else "doc_1", "doc_2"…; "doc_4" starts at
+        /// "doc_5". Ids rejected by CanExecuteFileQuery always look free, because SearchFiles
+        /// returns nothing for them.
+        /// </summary>
+        internal string ValidateFileId(string fileId)
+        {
+            Func<string, int, string> getNewId = (string baseId, int counter) => { return $"{baseId}_{counter}"; };
+            string newId = fileId;
+            var idPattern = @"^(.+)_(\d+)$";
+            string baseId = fileId;
+            var counter = 0;
+            var match = Regex.Match(fileId, idPattern);
+            if (match.Success && int.TryParse(match.Groups[2].Value, out int result))
+            {
+                counter = result + 1;
+                baseId = match.Groups[1].Value;
+                newId = getNewId(baseId, counter);
+            }
+            while (SearchFiles(newId).Count() > 0)
+            {
+                counter++;
+                newId = getNewId(baseId, counter);
+            }
+            return newId;
+        }
+		public void RenameFile(string fileId, string newName)
+		{
+			lock (dbAccessLock)
+			{
+				// Edits the raw "_files" document directly. A fileId that is not found makes file
+				// null, and the next line throws.
+				var file = DataBase.GetCollection("_files").FindById(fileId);
+				file["filename"] = newName;
+				DataBase.Engine.Update("_files", file);
+			}
+		}
+		public bool DownloadFile(string fileId, string targetLocation)
+        {
+			lock (dbAccessLock)
+			{
+				try
+				{
+					// A missing file or a write error returns false instead of throwing.
+					DataBase.FileStorage.FindById(fileId).SaveAs(targetLocation, true);
+					return true;
+				}
+				catch
+				{
+					return false;
+				}
+			}
+        }
+		/// <summary>
+		/// Unlike DownloadFile, this throws FileNotFoundException and lets write errors through.
+		/// </summary>
+		public void DownloadFileRaw(string fileId, string targetLocation)
+		{
+			lock (dbAccessLock)
+			{
+				var file = DataBase.FileStorage.FindById(fileId);
+				if (file == null)
+					throw new FileNotFoundException("File not found", fileId);
+				file.SaveAs(targetLocation, true);
+			}
+		}
+		public bool DoesFileExist(string fileId)
+        {
+			lock (dbAccessLock)
+				return DataBase.FileStorage.Exists(fileId);
+		}
+		public bool DeleteFile(string fileId)
+        {
+			lock (dbAccessLock)
+			{
+				if (Config.CanExecuteFileQuery(fileId))
+				{
+					DataBase.FileStorage.Delete(fileId);
+					return true;
+				}
+				else
+					return false;
+			}
+        }
+        public IEnumerable<LiteFileInfo> SearchFiles(string id)
+        {
+			lock (dbAccessLock)
+			{
+				if (Config.CanExecuteFileQuery(id))
+					return DataBase.FileStorage.Find(id) ?? new List<LiteFileInfo>();
+				return new List<LiteFileInfo>();
+			}
+        }
+
+        public void SetFileEditDateTime(string fileId, DateTime lastEditDateTime)
+        {
+			lock (dbAccessLock)
+			{
+				// Replaces the whole metadata document, so any other metadata keys are lost.
+				DataBase.FileStorage.SetMetadata(fileId, new BsonDocument(new Dictionary<string, BsonValue>() { { "lastEdit", lastEditDateTime } }));
+			}
+        }
+        public void ChangePassword(string newPassword)
+        {
+			lock (dbAccessLock)
+			{
+				// Shrink rewrites the database file encrypted with newPassword. Config.Password is
+				// not updated, so a later reconnect uses the old connection string.
+				DataBase.Shrink(newPassword);
+			}
+        }
+    }
+}
