@@ -41,12 +41,12 @@ namespace GarreVex.Windows.DataAccessLayer
         /// Unless overWrite is set, an existing id gets a numbered suffix, and the returned info
         /// holds the actual id.
         /// </summary>
-        LiteFileInfo UploadFile(String fileId, String sourceLocation, bool overWrite = false);
+        LiteFileInfo<string> UploadFile(String fileId, String sourceLocation, bool overWrite = false);
         bool DownloadFile(String fileId, String targetLocation);
 		void DownloadFileRaw(String fileId, String targetLocation);
 		bool DoesFileExist(String fileId);
         bool DeleteFile(String fileId);
-        IEnumerable<LiteFileInfo> SearchFiles(String id);
+        IEnumerable<LiteFileInfo<string>> SearchFiles(String id);
 		void RenameFile(String fileId, String newName);
 		void SetFileEditDateTime(String fileId, DateTime lastEditDateTime);
         void ChangePassword(string newPassword);

@@ -18,7 +18,7 @@ namespace GarreVex.Windows.DataAccessLayer
         public LiteCollectionItem()
         {
         }
-        public void Set<T>(LiteCollection<T> collection)
+        public void Set<T>(ILiteCollection<T> collection)
         {
             Collection = collection;
             CollectionType = typeof(T);
@@ -55,12 +55,26 @@ namespace GarreVex.Windows.DataAccessLayer
                 PeriodicTask.Run(RestartConnection, TimeSpan.FromSeconds(Config.ReconnectDataBaseAfterSeconds));
             }
         }
+        /// <summary>
+        /// Keeps the entity mappers it builds, so IncludeAll can find the DbRef members of a type.
+        /// </summary>
+        class IncludeAwareMapper : BsonMapper
+        {
+            public Dictionary<Type, EntityMapper> Entities { get; } = new Dictionary<Type, EntityMapper>();
+            protected override EntityMapper BuildAddEntityMapper(Type type)
+            {
+                return Entities[type] = base.BuildAddEntityMapper(type);
+            }
+        }
+        readonly IncludeAwareMapper mapper = new IncludeAwareMapper();
         void ConnectToDataBase()
         {
             lock (dbAccessLock)
             {
-                var mapper = new BsonMapper();
-                // A reconnect replaces DataBase without disposing the previous instance.
+                // A reconnect closes the previous instance and keeps the mapper, so the mappings
+                // set before stay in force.
+                DataBase?.Dispose();
+                CollectionItems.Clear();
                 DataBase = new LiteDatabase(Config.GetConnectionString(), mapper);
                 DataBase.Mapper.EmptyStringToNull = Config.EmptyStringToNull;
                 DataBase.Mapper.TrimWhitespace = false;
@@ -195,13 +209,13 @@ namespace GarreVex.Windows.DataAccessLayer
         public IEnumerable<T> LoadCollection<T>(string RequestorID, bool includeAll = false) where T : IAccessRestricted, IChangeableObject
         {
 
-            LiteCollection<T> table = GetLiteCollection<T>();
+            ILiteCollection<T> table = GetLiteCollection<T>();
             if (includeAll)
-                table = table.IncludeAll();
+                table = IncludeAll(table);
 
             List<T> result;
             if (Config.RespectAccessRestriction)
-                result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+                result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
             else
                 result = table.FindAll().ToList();
             ReportOnLoaded(result);
@@ -209,15 +223,14 @@ namespace GarreVex.Windows.DataAccessLayer
         }
         public IEnumerable<T> LoadCollection<T,K>(string RequestorID, List<Expression<Func<T,K>>> includes) where T : IAccessRestricted, IChangeableObject where K: IAccessRestricted, IChangeableObject
         {
-            LiteCollection<T> table = GetLiteCollection<T>();
-            // The result of Include is discarded here.
+            ILiteCollection<T> table = GetLiteCollection<T>();
             foreach (var include in includes)
             {
-                table.Include(include);
+                table = table.Include(include);
             }
             List<T> result;
             if (Config.RespectAccessRestriction)
-                result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+                result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
             else
                 result = table.FindAll().ToList();
             ReportOnLoaded(result);
@@ -228,12 +241,12 @@ namespace GarreVex.Windows.DataAccessLayer
         /// </summary>
         public IEnumerable<T> LoadCollection<T>(string tableName, string RequestorID) where T : IAccessRestricted, IChangeableObject
         {
-            LiteCollection<T> table = GetLiteCollection<T>(tableName);
-            table = table.IncludeAll();
+            ILiteCollection<T> table = GetLiteCollection<T>(tableName);
+            table = IncludeAll(table);
 
             List<T> result;
             if (Config.RespectAccessRestriction)
-                result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+                result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
             else
                 result = table.FindAll().ToList();
             ReportOnLoaded(result);
@@ -243,11 +256,12 @@ namespace GarreVex.Windows.DataAccessLayer
         {
 			lock (dbAccessLock)
 			{
-				LiteCollection<T> table = GetLiteCollection<T>();
-				table = table.Include(includePaths);
+				ILiteCollection<T> table = GetLiteCollection<T>();
+				foreach (var path in includePaths)
+					table = table.Include(path);
 				List<T> result;
 				if (Config.RespectAccessRestriction)
-					result = table.Find(o => o.HasAccess(RequestorID)).ToList();
+					result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
 				else
 					result = table.FindAll().ToList();
 				ReportOnLoaded(result);
@@ -262,9 +276,9 @@ namespace GarreVex.Windows.DataAccessLayer
         {
 			lock (dbAccessLock)
 			{
-				LiteCollection<T> table = GetLiteCollection<T>();
+				ILiteCollection<T> table = GetLiteCollection<T>();
 				if (includeAll)
-					table = table.IncludeAll();
+					table = IncludeAll(table);
 				return table.FindAll();
 			}
         }
@@ -272,11 +286,11 @@ namespace GarreVex.Windows.DataAccessLayer
         /// The collection for each type is cached on first use. The type must be present in
         /// TypeTableNameMapping, or a KeyNotFoundException is thrown.
         /// </summary>
-        LiteCollection<T> GetLiteCollection<T>()
+        ILiteCollection<T> GetLiteCollection<T>()
         {
             var collValue = CollectionItems.Find(x => x.CollectionType == typeof(T));
             if (collValue != null)
-                return (LiteCollection<T>)collValue.Collection;
+                return (ILiteCollection<T>)collValue.Collection;
             else
             {
                 var tableName = Config.TypeTableNameMapping[typeof(T)];
@@ -287,7 +301,7 @@ namespace GarreVex.Windows.DataAccessLayer
                 return coll;
             }
         }
-        LiteCollection<T> GetLiteCollection<T>(string tableName)
+        ILiteCollection<T> GetLiteCollection<T>(string tableName)
         {
             return DataBase.GetCollection<T>(tableName);
         }
@@ -299,7 +313,7 @@ namespace GarreVex.Windows.DataAccessLayer
         {
             lock (dbAccessLock)
             {
-                BsonMapper.Global
+                DataBase.Mapper
                     .Entity<T>()
                     .DbRef(property, Config.TypeTableNameMapping[typeof(K)]);
             }
@@ -308,7 +322,7 @@ namespace GarreVex.Windows.DataAccessLayer
         {
             lock (dbAccessLock)
             {
-                BsonMapper.Global
+                DataBase.Mapper
                     .Entity<T>()
                     .DbRef(property, Config.TypeTableNameMapping[typeof(K)]);
             }
@@ -348,7 +362,7 @@ namespace GarreVex.Windows.DataAccessLayer
         {
             var table = GetLiteCollection<T>();
             if (includeAll)
-                table = table.IncludeAll();
+                table = IncludeAll(table);
             return table.Find(query);
         }
         /// <summary>
@@ -382,6 +396,16 @@ namespace GarreVex.Windows.DataAccessLayer
 				}
 			}
 		}
+        /// <summary>
+        /// Includes every DbRef member that the database's mapper knows for T.
+        /// </summary>
+        ILiteCollection<T> IncludeAll<T>(ILiteCollection<T> table)
+        {
+            mapper.Entity<T>();
+            foreach (var member in mapper.Entities[typeof(T)].Members.Where(x => x.IsDbRef))
+                table = table.Include(BsonExpression.Create("$." + member.FieldName + (member.IsEnumerable ? "[*]" : "")));
+            return table;
+        }
         void ReportOnLoaded<T>(List<T> collection) where T : IChangeableObject
         {
             foreach (var item in collection)
@@ -390,7 +414,7 @@ namespace GarreVex.Windows.DataAccessLayer
         //mapping end
 
         //files
-        public LiteFileInfo UploadFile(string fileId, string sourceLocation, bool overWrite = false)
+        public LiteFileInfo<string> UploadFile(string fileId, string sourceLocation, bool overWrite = false)
         {
 			lock (dbAccessLock)
 			{
@@ -435,7 +459,7 @@ namespace GarreVex.Windows.DataAccessLayer
 				// null, and the next line throws.
 				var file = DataBase.GetCollection("_files").FindById(fileId);
 				file["filename"] = newName;
-				DataBase.Engine.Update("_files", file);
+				DataBase.GetCollection("_files").Update(file);
 			}
 		}
 		public bool DownloadFile(string fileId, string targetLocation)
@@ -485,13 +509,13 @@ namespace GarreVex.Windows.DataAccessLayer
 					return false;
 			}
         }
-        public IEnumerable<LiteFileInfo> SearchFiles(string id)
+        public IEnumerable<LiteFileInfo<string>> SearchFiles(string id)
         {
 			lock (dbAccessLock)
 			{
 				if (Config.CanExecuteFileQuery(id))
-					return DataBase.FileStorage.Find(id) ?? new List<LiteFileInfo>();
-				return new List<LiteFileInfo>();
+					return DataBase.FileStorage.Find(x => x.Id.StartsWith(id)) ?? new List<LiteFileInfo<string>>();
+				return new List<LiteFileInfo<string>>();
 			}
         }
 
@@ -507,9 +531,8 @@ namespace GarreVex.Windows.DataAccessLayer
         {
 			lock (dbAccessLock)
 			{
-				// Shrink rewrites the database file encrypted with newPassword. Config.Password is
-				// not updated, so a later reconnect uses the old connection string.
-				DataBase.Shrink(newPassword);
+				// Rebuild rewrites the database file encrypted with newPassword.
+				DataBase.Rebuild(new LiteDB.Engine.RebuildOptions { Password = newPassword });
 			}
         }
     }
