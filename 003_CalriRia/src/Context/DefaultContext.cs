@@ -4,7 +4,8 @@ using CalriRia.Authentication;
 namespace CalriRia.Context
 {
     /// <summary>
-    /// Fixed base address; the trailing slash keeps relative links appended after v1.
+    /// The service's base address, or the one that the environment variable CALRIRIA_BASE_URL
+    /// gives; the trailing slash keeps relative links appended after v1.
     /// </summary>
     public class DefaultContext : IContext
     {
@@ -19,7 +20,7 @@ namespace CalriRia.Context
 
         public Uri GetBaseUrl()
         {
-            return new Uri("https://api.videosession.example/connect/v1/");
+            return new Uri(Environment.GetEnvironmentVariable("CALRIRIA_BASE_URL") ?? "https://api.videosession.example/connect/v1/");
         }
     }
 }
