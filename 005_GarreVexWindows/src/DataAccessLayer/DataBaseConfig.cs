@@ -26,7 +26,7 @@ namespace GarreVex.Windows.DataAccessLayer
             ReconnectDataBaseAfterSeconds = reconnectDbAfterMinutes;
         }
         public string FilePath { get; set; }
-        internal string Password { get; }
+        internal string Password { get; set; }
         public Dictionary<Type, string> TypeTableNameMapping { get; set; }
         public bool EmptyStringToNull { get; set; }
         public bool PreventOverwrite { get; set; }

@@ -52,7 +52,7 @@ namespace GarreVex.Windows.DataAccessLayer
             ConnectToDataBase();
             if (Config.ResartConnectionPeriodically)
             {
-                PeriodicTask.Run(RestartConnection, TimeSpan.FromSeconds(Config.ReconnectDataBaseAfterSeconds));
+                PeriodicTask.Run(RestartConnection, TimeSpan.FromSeconds(Config.ReconnectDataBaseAfterSeconds), reconnects.Token);
             }
         }
         /// <summary>
@@ -61,9 +61,9 @@ namespace GarreVex.Windows.DataAccessLayer
         class IncludeAwareMapper : BsonMapper
         {
             public Dictionary<Type, EntityMapper> Entities { get; } = new Dictionary<Type, EntityMapper>();
-            protected override EntityMapper BuildAddEntityMapper(Type type)
+            protected override EntityMapper BuildEntityMapper(Type type)
             {
-                return Entities[type] = base.BuildAddEntityMapper(type);
+                return Entities[type] = base.BuildEntityMapper(type);
             }
         }
         readonly IncludeAwareMapper mapper = new IncludeAwareMapper();
@@ -84,8 +84,11 @@ namespace GarreVex.Windows.DataAccessLayer
         {
             ConnectToDataBase();
         }
+        readonly System.Threading.CancellationTokenSource reconnects = new System.Threading.CancellationTokenSource();
         public void Close()
         {
+            // Ends the periodic reconnect, which would open the file again.
+            reconnects.Cancel();
             lock(dbAccessLock)
 				DataBase.Dispose();
 		}
@@ -531,8 +534,16 @@ namespace GarreVex.Windows.DataAccessLayer
         {
 			lock (dbAccessLock)
 			{
-				// Rebuild rewrites the database file encrypted with newPassword.
-				DataBase.Rebuild(new LiteDB.Engine.RebuildOptions { Password = newPassword });
+				// Rebuild rewrites the database file encrypted with newPassword, then reopens it
+				// with the old password, which the file now refuses; the container reconnects with
+				// the new one.
+				try
+				{
+					DataBase.Rebuild(new LiteDB.Engine.RebuildOptions { Password = newPassword });
+				}
+				catch (LiteException) { }
+				Config.Password = newPassword;
+				ConnectToDataBase();
 			}
         }
     }
