@@ -8,6 +8,11 @@ namespace GoogleAPI.GoogleAPIClasses
 {
     public class GoogleCalendarServiceCreator
     {
+        /// <summary>
+        /// The Calendar API address that the environment variable GOOGLE_CALENDAR_BASE_URL gives;
+        /// unset (null), the library's own address stays.
+        /// </summary>
+        static string BaseUri => System.Environment.GetEnvironmentVariable("GOOGLE_CALENDAR_BASE_URL");
 
 
         public CalendarService CreateService(UserCredential credentail)
@@ -15,7 +20,8 @@ namespace GoogleAPI.GoogleAPIClasses
             return new CalendarService(new BaseClientService.Initializer
             {
                 HttpClientInitializer = credentail,
-                ApplicationName = GoogleResources.ApplicationName
+                ApplicationName = GoogleResources.ApplicationName,
+                BaseUri = BaseUri
             });
         }
 
@@ -26,7 +32,8 @@ namespace GoogleAPI.GoogleAPIClasses
             return new CalendarService(new BaseClientService.Initializer()
             {
                 ApiKey = "YOUR_GOOGLE_API_KEY",
-                ApplicationName = GoogleResources.ApplicationName
+                ApplicationName = GoogleResources.ApplicationName,
+                BaseUri = BaseUri
             });
         }
 
