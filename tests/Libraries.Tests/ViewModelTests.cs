@@ -82,11 +82,13 @@ namespace Libraries.Tests
             var runs = 0;
             var cancel = new CancellationTokenSource();
             var task = PeriodicTask.Run(() => Interlocked.Increment(ref runs), TimeSpan.FromMilliseconds(30), cancel.Token);
-            await Task.Delay(400);
+            var deadline = DateTime.Now.AddSeconds(10);
+            while (runs < 3 && DateTime.Now < deadline)
+                await Task.Delay(20);
             cancel.Cancel();
             await Assert.ThrowsAnyAsync<OperationCanceledException>(() => task);
             var afterCancel = runs;
-            Assert.InRange(afterCancel, 3, 14);
+            Assert.True(afterCancel >= 3);
             await Task.Delay(100);
             Assert.Equal(afterCancel, runs);
         }

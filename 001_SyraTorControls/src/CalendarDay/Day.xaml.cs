@@ -46,9 +46,7 @@ namespace SyraTor.Controls.CalendarDay
             {
                 return OutSideSetHeight;
             }
-            // Uses Height, not ActualHeight, so this is NaN unless the container height is set
-            // explicitly.
-            return Container.Height;
+            return Container.ActualHeight;
         }
 
         public double GetWidth()
