@@ -58,6 +58,7 @@ namespace SyraTor.Controls.CalendarDay
             var dayHeight = DayControl.GetHeight();
             Canvas.SetTop(this, CurrentStart * dayHeight);
             Height = Math.Max(0, (CurrentEnd - CurrentStart) * dayHeight);
+            SetWidthAndOffset();
         }
 
         public void SetWidthAndOffset()

@@ -125,8 +125,7 @@ namespace SyraTor.Controls.RTF
             var dlg = new Microsoft.Win32.OpenFileDialog();
             dlg.FileName = "";
             dlg.DefaultExt = ".rtf";
-            // Both extensions are offered, and the chosen file is read through the RTF loader
-            // below.
+            // Both extensions are offered; a .txt file is loaded as plain text, any other as RTF.
             dlg.Filter = "Text Dokumente (*.rtf, *.txt) | *.rtf; *.txt;";
 
             if (dlg.ShowDialog() == true)
@@ -145,7 +144,7 @@ namespace SyraTor.Controls.RTF
                         {
                             // Only UnauthorizedAccessException is caught and shown; other stream
                             // or format errors leave this handler uncaught.
-                            textRange.Load(fStream, DataFormats.Rtf);
+                            textRange.Load(fStream, System.IO.Path.GetExtension(filename).Equals(".txt", StringComparison.OrdinalIgnoreCase) ? DataFormats.Text : DataFormats.Rtf);
                         }
                     }
                     catch (UnauthorizedAccessException)
