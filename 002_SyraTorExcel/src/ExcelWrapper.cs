@@ -134,9 +134,8 @@ namespace SyraTor.Excel
         /// </summary>
         public void SetImage(Bitmap bitmap, ExcelPoint cell, int widthPxl, int heightPxl, int colOffsetPxl = 0, int rowOffsetPxl=0)
         {
-            // Every picture is added under the same name, so calling this twice on one sheet
-            // repeats the name.
-            var pic = this.ExcelWorkSheet.Drawings.AddPicture("QR-Code", bitmap);
+            // Drawing names must be unique on a sheet, so each picture is numbered.
+            var pic = this.ExcelWorkSheet.Drawings.AddPicture("QR-Code" + this.ExcelWorkSheet.Drawings.Count, bitmap);
             pic.SetPosition(cell.Row - 1, rowOffsetPxl, cell.Col - 1, colOffsetPxl); //setting the location of top-left corner
             pic.SetSize(widthPxl, heightPxl);
 

@@ -98,9 +98,11 @@ namespace Libraries.Tests
             {
                 bitmap.SetResolution(96, 96);
                 excel.SetImage(bitmap, new ExcelPoint(3, 4), 30, 10, 5, 2);
+                excel.SetImage(bitmap, new ExcelPoint(1, 1), 30, 10);
             }
-            var picture = Saved().Drawings[0];
-            Assert.Equal((3, 2), (picture.From.Row, picture.From.Column));
+            var drawings = Saved().Drawings;
+            Assert.Equal(2, drawings.Count);
+            Assert.Equal((3, 2), (drawings[0].From.Row, drawings[0].From.Column));
         }
 
         [Fact]
