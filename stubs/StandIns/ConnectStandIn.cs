@@ -32,7 +32,7 @@ namespace StandIns
         public ConnectStandIn(int port, string user, string password)
         {
             this.user = user;
-            expectedAuthorization = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(user + ":" + password));
+            expectedAuthorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
             BaseUrl = $"http://127.0.0.1:{port}/connect/v1/";
             listener.Prefixes.Add(BaseUrl);
             listener.Start();

@@ -21,8 +21,8 @@ namespace Libraries.Tests
             return port;
         }
 
-        readonly ConnectStandIn server = new ConnectStandIn(FreePort(), "anna@example.org", "pw");
-        readonly SyraTorConnectAPI api = new SyraTorConnectAPI("anna@example.org", "pw");
+        readonly ConnectStandIn server = new ConnectStandIn(FreePort(), "anna@example.org", "pässwort");
+        readonly SyraTorConnectAPI api = new SyraTorConnectAPI("anna@example.org", "pässwort");
 
         public ConnectTests()
         {
@@ -70,7 +70,7 @@ namespace Libraries.Tests
         [Fact]
         public void WrongCredentialsAndUnparsableRepliesAreReported()
         {
-            var reply = new SyraTorConnectAPI("anna@example.org", "wrong").GetUser();
+            var reply = new SyraTorConnectAPI("anna@example.org", "p?sswort").GetUser();
             Assert.Equal(401, reply.status);
             Assert.Null(reply.email);
 

@@ -19,8 +19,7 @@ namespace CalriRia.Authentication
             }
             else
             {
-                // ASCII encoding turns non-ASCII characters into question marks.
-                tempSecuredAuthenticationString = Convert.ToBase64String(Encoding.ASCII.GetBytes(authenticationString));
+                tempSecuredAuthenticationString = Convert.ToBase64String(Encoding.UTF8.GetBytes(authenticationString));
             }
 
             securedAuthenticationString = new SecureString();
