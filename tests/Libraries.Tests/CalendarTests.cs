@@ -67,11 +67,12 @@ namespace Libraries.Tests
             var all = await new GoogleCalendarReader().ReadEventsOfMonth(new DateTime(2026, 3, 1), new DateTime(2026, 4, 1));
             Assert.Equal(new[] { "Offsite", "Session" }, all.Select(e => e.Summary).OrderBy(s => s));
             var offsite = all.Single(e => e.Summary == "Offsite");
-            Assert.Equal((new DateTime(2026, 3, 20), new DateTime(2026, 3, 20, 1, 0, 0), "team@example.org"), (offsite.Start, offsite.End, offsite.CalendarId));
+            Assert.Equal((new DateTime(2026, 3, 20), new DateTime(2026, 3, 21), "team@example.org"), (offsite.Start, offsite.End, offsite.CalendarId));
             Assert.Equal(start.AddHours(2), all.Single(e => e.Summary == "Session").End);
 
             var primary = await new GoogleCalendarReader().ReadEventsOfMonth(new DateTime(2026, 3, 1), new DateTime(2026, 4, 1), false);
             Assert.Equal("Session", primary.Single().Summary);
+            Assert.Equal(2, (await new GoogleCalendarReader().ReadEventsOfMonth(new DateTime(2026, 3, 1), new DateTime(2026, 4, 1))).Count);
         }
 
         [Fact]

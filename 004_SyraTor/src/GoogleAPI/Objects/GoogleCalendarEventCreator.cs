@@ -14,6 +14,7 @@ namespace GoogleAPI.Objects
                 Summary = googleEvent.Summary,
                 Start = new EventDateTime() { DateTime = googleEvent.Start },
                 End = new EventDateTime() { DateTime = googleEvent.End },
+                Description = googleEvent.Description,
                 Creator = GoogleResources.Creator
             };
             if (!string.IsNullOrEmpty(googleEvent.Location))

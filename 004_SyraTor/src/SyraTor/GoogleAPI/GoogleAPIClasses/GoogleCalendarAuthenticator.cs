@@ -46,7 +46,7 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
                 }
                 catch (Exception ex)
                 {
-                    if (ex.InnerException.Message.Contains("access_denied"))
+                    if ((ex.InnerException ?? ex).Message.Contains("access_denied"))
                     {
                         if (CallBack != null)
                             CallBack(AuthenticationResponses.access_denied);

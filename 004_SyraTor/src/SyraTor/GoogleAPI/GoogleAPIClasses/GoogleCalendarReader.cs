@@ -31,6 +31,7 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
             UserCredential userCred = new GoogleCalendarAuthenticator().CreateOrGetUserCred();
 
             CalendarService service = new global::GoogleAPI.GoogleAPIClasses.GoogleCalendarServiceCreator().CreateService(userCred);
+            List<string> calendarIds = null;
 
             if (Calendars == null & readAllCalendars)
             {
@@ -53,12 +54,12 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
             }
             else if (!readAllCalendars)
             {
-                Calendars = new List<string> { "primary" };
+                calendarIds = new List<string> { "primary" };
             }
 
             List<GoogleEvent> eventList = new List<GoogleEvent>();
             GoogleCalendarEventsHandler eventHandler = new GoogleCalendarEventsHandler();
-            foreach (string calendarId in Calendars)
+            foreach (string calendarId in calendarIds ?? Calendars)
             {
                 Console.WriteLine(calendarId);
                 var request = new GoogleCalendarRequestCreator().GetRequest(service, RequestTypes.ListRequestByMonth, MinDate, MaxDate, calendarId);

@@ -15,6 +15,8 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
         public async Task<string> Write(global::SyraTor.GoogleAPI.Objects.GoogleEvent googleEvent,Action<AuthenticationResponses> CallBack)
         {
             UserCredential cred = new GoogleCalendarAuthenticator().CreateOrGetUserCred(CallBack);
+            if (cred == null)
+                return null;
 
             CalendarService service = new global::GoogleAPI.GoogleAPIClasses.GoogleCalendarServiceCreator().CreateService(cred);
 
@@ -31,7 +33,7 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
             }
             catch
             {
-                CallBack(AuthenticationResponses.unknown_error);
+                CallBack?.Invoke(AuthenticationResponses.unknown_error);
                 return null;
             }
 

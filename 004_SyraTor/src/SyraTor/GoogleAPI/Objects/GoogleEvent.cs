@@ -54,6 +54,7 @@ namespace SyraTor.GoogleAPI.Objects
             return new Event() { 
                 Start = new EventDateTime() { DateTime = Start }, 
                 End = new EventDateTime() { DateTime = End }, 
+                Description = Description,
                 Summary = Summary +
                 "\n" +
                 "Ort: " +
@@ -65,7 +66,7 @@ namespace SyraTor.GoogleAPI.Objects
 
             DateTime? start = e.Start.DateTime != null ? e.Start.DateTime : DateTime.Parse(e.Start.Date);
 
-            DateTime? end = e.End.DateTime;
+            DateTime? end = e.End.DateTime ?? (e.End.Date != null ? DateTime.Parse(e.End.Date) : (DateTime?)null);
 
             
             var googleEvent = new GoogleEvent(e.Summary, start, end, e.Description, sourceCalendarId, e.Id, e.Location);
