@@ -62,7 +62,10 @@ namespace GarreVex.Windows
             viewModel.CloseRequested += handler;
             dialog.DataContext = viewModel;
             dialog.Owner = owner;
-            return dialog.ShowDialog();
+            var result = dialog.ShowDialog();
+            // Also when the user closed the dialog directly, so the handler cannot reach it later.
+            viewModel.CloseRequested -= handler;
+            return result;
         }
     }
 }

@@ -51,9 +51,8 @@ namespace GarreVex.Windows
 
             if (!valid)
             {
-                // At most one result may name the property, since SingleOrDefault throws on two or
-                // more.
-                var result = results.SingleOrDefault(x => x.MemberNames.Any(memberName => memberName == propertyName));
+                // Several results may name the property; the first one is shown.
+                var result = results.FirstOrDefault(x => x.MemberNames.Any(memberName => memberName == propertyName));
 
                 if (result != null)
                 {

@@ -127,7 +127,6 @@ namespace Libraries.Tests
             var config = Config();
             IDataBaseContainer db = new LiteDBContainer(config);
             db.SetMapper<Folder, Note>(f => f.Main);
-            config.TypeTableNameMapping[typeof(List<Note>)] = "notes";
             db.SetMapperEnumerable<Folder, List<Note>>(f => f.Notes);
             var main = new Note("m", "main", "alice");
             var other = new Note("o", "other", "alice");
@@ -307,6 +306,7 @@ namespace Libraries.Tests
             }
             Assert.True(folder.HasAccess("anyone"));
             Assert.False(new Folder { AllowedIDs = null }.HasAccess("x"));
+            Assert.False(new Folder { Notes = { null } }.HasChanged);
 
             var lazy = new Note { Id = "l" };
             lazy.MarkAsDirty();

@@ -20,6 +20,10 @@ namespace Libraries.Tests
 
             [Range(0, 150, ErrorMessage = "Age out of range")]
             public int Age { get; set; }
+
+            [StringLength(3, ErrorMessage = "Code too long")]
+            [RegularExpression("^[A-Z]*$", ErrorMessage = "Code in capitals")]
+            public string Code { get; set; }
         }
 
         class Child : IChildViewModel
@@ -33,9 +37,10 @@ namespace Libraries.Tests
         [Fact]
         public void IndexerGivesTheValidationMessageOfTheProperty()
         {
-            var viewModel = new PersonViewModel { Age = 200 };
+            var viewModel = new PersonViewModel { Age = 200, Code = "abcd" };
             Assert.Equal("Name is required", viewModel["Name"]);
             Assert.Equal("Age out of range", viewModel["Age"]);
+            Assert.Contains(viewModel["Code"], new[] { "Code too long", "Code in capitals" });
 
             viewModel.Name = "Ann";
             viewModel.Age = 30;
@@ -44,7 +49,7 @@ namespace Libraries.Tests
         }
 
         [Fact]
-        public void SendToReachesTheFirstChildOfThatType()
+        public void SendToReachesEveryChildOfThatType()
         {
             var parent = new ParentViewModel();
             parent.SendTo<Child>(new ViewModelActionMessage(c => { }));
@@ -61,8 +66,8 @@ namespace Libraries.Tests
             parent.SendTo<Child>(new ViewModelActionMessage(c => { }));
             Assert.Equal(2, other.Received.Count);
             Assert.Equal(new object[] { "target", 42 }, (object[])other.Received[0].MessageContent);
-            Assert.Empty(first.Received);
-            Assert.Empty(second.Received);
+            Assert.Single(first.Received);
+            Assert.Single(second.Received);
         }
 
         [Fact]

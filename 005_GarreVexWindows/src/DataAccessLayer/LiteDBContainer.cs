@@ -29,8 +29,8 @@ namespace GarreVex.Windows.DataAccessLayer
 
 
 	/// <summary>
-	/// All access to DataBase is serialised on dbAccessLock, except the load and query methods that
-	/// take no lock.
+	/// All access to DataBase is serialised on dbAccessLock; the lazy results of Query and
+	/// LoadUnchangableCollection are enumerated after the lock is released.
 	/// </summary>
 	public class LiteDBContainer : IDataBaseContainer
 	{
@@ -211,49 +211,58 @@ namespace GarreVex.Windows.DataAccessLayer
         /// </summary>
         public IEnumerable<T> LoadCollection<T>(string RequestorID, bool includeAll = false) where T : IAccessRestricted, IChangeableObject
         {
+            lock (dbAccessLock)
+            {
 
-            ILiteCollection<T> table = GetLiteCollection<T>();
-            if (includeAll)
-                table = IncludeAll(table);
+                ILiteCollection<T> table = GetLiteCollection<T>();
+                if (includeAll)
+                    table = IncludeAll(table);
 
-            List<T> result;
-            if (Config.RespectAccessRestriction)
-                result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
-            else
-                result = table.FindAll().ToList();
-            ReportOnLoaded(result);
-			return result;
+                List<T> result;
+                if (Config.RespectAccessRestriction)
+                    result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
+                else
+                    result = table.FindAll().ToList();
+                ReportOnLoaded(result);
+				return result;
+            }
         }
         public IEnumerable<T> LoadCollection<T,K>(string RequestorID, List<Expression<Func<T,K>>> includes) where T : IAccessRestricted, IChangeableObject where K: IAccessRestricted, IChangeableObject
         {
-            ILiteCollection<T> table = GetLiteCollection<T>();
-            foreach (var include in includes)
+            lock (dbAccessLock)
             {
-                table = table.Include(include);
+                ILiteCollection<T> table = GetLiteCollection<T>();
+                foreach (var include in includes)
+                {
+                    table = table.Include(include);
+                }
+                List<T> result;
+                if (Config.RespectAccessRestriction)
+                    result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
+                else
+                    result = table.FindAll().ToList();
+                ReportOnLoaded(result);
+				return result;
             }
-            List<T> result;
-            if (Config.RespectAccessRestriction)
-                result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
-            else
-                result = table.FindAll().ToList();
-            ReportOnLoaded(result);
-			return result;
         }
         /// <summary>
         /// Reads an explicitly named table and bypasses the type-to-table cache.
         /// </summary>
         public IEnumerable<T> LoadCollection<T>(string tableName, string RequestorID) where T : IAccessRestricted, IChangeableObject
         {
-            ILiteCollection<T> table = GetLiteCollection<T>(tableName);
-            table = IncludeAll(table);
+            lock (dbAccessLock)
+            {
+                ILiteCollection<T> table = GetLiteCollection<T>(tableName);
+                table = IncludeAll(table);
 
-            List<T> result;
-            if (Config.RespectAccessRestriction)
-                result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
-            else
-                result = table.FindAll().ToList();
-            ReportOnLoaded(result);
-			return result;
+                List<T> result;
+                if (Config.RespectAccessRestriction)
+                    result = table.FindAll().Where(o => o.HasAccess(RequestorID)).ToList();
+                else
+                    result = table.FindAll().ToList();
+                ReportOnLoaded(result);
+				return result;
+            }
         }
         public IEnumerable<T> LoadCollection<T>(string RequestorID, string[] includePaths) where T : IAccessRestricted, IChangeableObject
         {
@@ -325,9 +334,11 @@ namespace GarreVex.Windows.DataAccessLayer
         {
             lock (dbAccessLock)
             {
+                // The referenced table is the one of the list's element type.
+                var elementType = typeof(K).IsArray ? typeof(K).GetElementType() : typeof(K).GetGenericArguments()[0];
                 DataBase.Mapper
                     .Entity<T>()
-                    .DbRef(property, Config.TypeTableNameMapping[typeof(K)]);
+                    .DbRef(property, Config.TypeTableNameMapping[elementType]);
             }
         }
         public void MapId<T>(Expression<Func<T, string>> id)
@@ -363,10 +374,13 @@ namespace GarreVex.Windows.DataAccessLayer
         }
         public IEnumerable<T> Query<T>(Query query, bool includeAll = true)
         {
-            var table = GetLiteCollection<T>();
-            if (includeAll)
-                table = IncludeAll(table);
-            return table.Find(query);
+            lock (dbAccessLock)
+            {
+                var table = GetLiteCollection<T>();
+                if (includeAll)
+                    table = IncludeAll(table);
+                return table.Find(query);
+            }
         }
         /// <summary>
         /// Stores the current value so that ResetPreventOverwriteSetting can restore it. Two calls

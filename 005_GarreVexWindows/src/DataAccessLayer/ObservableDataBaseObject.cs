@@ -30,7 +30,7 @@ namespace GarreVex.Windows.DataAccessLayer
         public void Share(IEnumerable<string> ids) {
             MarkAsDirty();
             // IDs already in the list are added again, not deduplicated.
-            AllowedIDs.AddRange(ids);
+            (AllowedIDs = AllowedIDs ?? new List<string>()).AddRange(ids);
         }
 
         public void MakePublic() {

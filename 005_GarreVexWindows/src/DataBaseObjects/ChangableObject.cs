@@ -43,7 +43,7 @@ namespace GarreVex.Windows.DataBaseObjects
                     {
                         foreach (var o in l)
                         {
-                            if (o.HasChanged)
+                            if (o?.HasChanged == true)
                             {
                                 isDirty = true;
                                 return true;

@@ -23,10 +23,9 @@ namespace GarreVex.Windows.ViewModelClasses
 
         public void SendTo<T>(IViewModelMessage viewModelMessage)
         {
-            // Only the first registered child of type T receives the message. With no children
+            // Every registered child of type T receives the message. With no children
             // registered, nothing happens.
-            var target = ChildViewModels?.FirstOrDefault(x => x is T);
-            target?.RecieveMessage(viewModelMessage);
+            ChildViewModels?.Where(x => x is T).ToList().ForEach(x => x.RecieveMessage(viewModelMessage));
         }
     }
 }
