@@ -99,8 +99,9 @@ namespace SyraTor.Controls.CalendarDay
                 if (colliding.Any())
                 {
                     // The item goes one column right of the rightmost colliding item, and every
-                    // colliding item widens to the new count. Example: A at 0, then B overlapping
-                    // A gives index 1, so A and B both get 2 columns.
+                    // colliding item widens to the new count unless it already has more columns.
+                    // Example: A at 0, then B overlapping A gives index 1, so A and B both get 2
+                    // columns.
                     startIndex = colliding.Max((x) => x.LayoutInstructions.ColumnIndex) + 1;
                     // Items placed earlier that don't collide with this one keep their smaller
                     // column count.
@@ -108,7 +109,7 @@ namespace SyraTor.Controls.CalendarDay
 
                     foreach (var item in colliding)
                     {
-                        item.LayoutInstructions.NrOfColumns = noOfColumn;
+                        item.LayoutInstructions.NrOfColumns = Math.Max(item.LayoutInstructions.NrOfColumns, noOfColumn);
                     }
                 }
 
@@ -134,6 +135,9 @@ namespace SyraTor.Controls.CalendarDay
                 return;
             }
 
+            // An item with an identifier already present replaces the earlier one.
+            RemoveItem(item);
+
             AdornedControl control = new AdornedControl();
             // Marks presses on an item as handled so they don't reach the canvas and count as
             // clicks on an empty slot.
@@ -151,8 +155,6 @@ namespace SyraTor.Controls.CalendarDay
 
             Controls.Add(control);
 
-            // A duplicate identifier replaces the dictionary entry, but the earlier control stays
-            // in the list and on the canvas.
             AdornedControls[item.GetIdentifier()] = control;
 
             // Relayout runs before sizing because sizing uses the column layout just computed.
@@ -219,7 +221,8 @@ namespace SyraTor.Controls.CalendarDay
         /// </summary>
         private static void DaysManagerSet(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((Day)d).DaysManager.RegisterDay((Day)d);
+            (e.OldValue as IDaysManager)?.DeregisterDay((Day)d);
+            (e.NewValue as IDaysManager)?.RegisterDay((Day)d);
         }
         #endregion
 

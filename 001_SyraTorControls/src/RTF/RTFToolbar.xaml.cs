@@ -140,7 +140,7 @@ namespace SyraTor.Controls.RTF
                     var textRange = new TextRange(RichTextControl.Document.ContentStart, RichTextControl.Document.ContentEnd);
                     try
                     {
-                        using (var fStream = new System.IO.FileStream(filename, System.IO.FileMode.OpenOrCreate))
+                        using (var fStream = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                         {
                             // Only UnauthorizedAccessException is caught and shown; other stream
                             // or format errors leave this handler uncaught.
@@ -219,15 +219,15 @@ namespace SyraTor.Controls.RTF
         private void ToolStripButtonSubscript_Click(object sender, RoutedEventArgs e)
         {
             // Toggles by the current value: Subscript becomes Baseline and anything else,
-            // Superscript included, becomes Subscript.
-            var baselineAlignment = (BaselineAlignment)RichTextControl.Selection.GetPropertyValue(Inline.BaselineAlignmentProperty) == BaselineAlignment.Subscript ? BaselineAlignment.Baseline : BaselineAlignment.Subscript;
+            // Superscript and a mixed selection included, becomes Subscript.
+            var baselineAlignment = RichTextControl.Selection.GetPropertyValue(Inline.BaselineAlignmentProperty) as BaselineAlignment? == BaselineAlignment.Subscript ? BaselineAlignment.Baseline : BaselineAlignment.Subscript;
             RichTextControl.Selection.ApplyPropertyValue(Inline.BaselineAlignmentProperty, baselineAlignment);
         }
         private void ToolStripButtonSuperscript_Click(object sender, RoutedEventArgs e)
         {
             // Same toggle as for subscript: Superscript becomes Baseline, any other baseline
             // becomes Superscript.
-            var baselineAlignment = (BaselineAlignment)RichTextControl.Selection.GetPropertyValue(Inline.BaselineAlignmentProperty) == BaselineAlignment.Superscript ? BaselineAlignment.Baseline : BaselineAlignment.Superscript;
+            var baselineAlignment = RichTextControl.Selection.GetPropertyValue(Inline.BaselineAlignmentProperty) as BaselineAlignment? == BaselineAlignment.Superscript ? BaselineAlignment.Baseline : BaselineAlignment.Superscript;
             RichTextControl.Selection.ApplyPropertyValue(Inline.BaselineAlignmentProperty, baselineAlignment);
         }
         #endregion
@@ -320,10 +320,8 @@ namespace SyraTor.Controls.RTF
             set
             {
                 isSuperscript = value;
-                // The toggle follows the selection, not the assigned value: setting true on text
-                // already in superscript turns it back to Baseline while isSuperscript becomes
-                // true.
-                var baselineAlignment = (BaselineAlignment)CurrentSelection.GetPropertyValue(Inline.BaselineAlignmentProperty) == BaselineAlignment.Superscript ? BaselineAlignment.Baseline : BaselineAlignment.Superscript;
+                // The assigned value is applied: true gives Superscript, false Baseline.
+                var baselineAlignment = value ? BaselineAlignment.Superscript : BaselineAlignment.Baseline;
                 CurrentSelection.ApplyPropertyValue(Inline.BaselineAlignmentProperty, baselineAlignment);
                 NotifyPropertyChanged(nameof(IsSuperscript));
             }
@@ -335,8 +333,8 @@ namespace SyraTor.Controls.RTF
             set
             {
                 isSubscript = value;
-                // Same selection-driven toggle as IsSuperscript, for Subscript.
-                var baselineAlignment = (BaselineAlignment)CurrentSelection.GetPropertyValue(Inline.BaselineAlignmentProperty) == BaselineAlignment.Subscript ? BaselineAlignment.Baseline : BaselineAlignment.Subscript;
+                // Same as IsSuperscript, for Subscript.
+                var baselineAlignment = value ? BaselineAlignment.Subscript : BaselineAlignment.Baseline;
                 CurrentSelection.ApplyPropertyValue(Inline.BaselineAlignmentProperty, baselineAlignment);
                 NotifyPropertyChanged(nameof(IsSubscript));
             }
