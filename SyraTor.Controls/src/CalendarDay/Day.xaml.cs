@@ -246,9 +246,9 @@ namespace SyraTor.Controls.CalendarDay
             double y = e.GetPosition(this).Y;
             // Fraction of the day height, 0 at the top and 1 at the bottom; for example 300 px
             // down a 600 px day reports 0.5.
-            double PosId = y / GetHeight();
+            double position = y / GetHeight();
 
-            DaysManager.ReportClick(this, PosId);
+            DaysManager.ReportClick(this, position);
 
         }
     }

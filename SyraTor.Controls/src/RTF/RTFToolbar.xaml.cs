@@ -32,7 +32,7 @@ namespace SyraTor.Controls.RTF
         /// Backing value of SelectedFontStyle; SelectionChanged writes it directly so that reading
         /// the selection does not go through the setter, which would reapply the font.
         /// </summary>
-        private string selectedFontStyle { get; set; } = DefaultFontType;
+        private string selectedFontStyle = DefaultFontType;
         private string selectedFontSize = DefaultFontSize;
         /// <summary>
         /// These alignment flags only mirror the selection; their setters raise notifications but
@@ -203,9 +203,7 @@ namespace SyraTor.Controls.RTF
             }
             else
             {
-                var currentTextDecorations = new TextDecorationCollection();
-                currentTextDecorations = TextDecorations.Strikethrough;
-                range.ApplyPropertyValue(Inline.TextDecorationsProperty, currentTextDecorations);
+                range.ApplyPropertyValue(Inline.TextDecorationsProperty, TextDecorations.Strikethrough);
             }
         }
         private void ToolStripButtonTextcolor_Click(object sender, RoutedEventArgs e)
@@ -342,7 +340,6 @@ namespace SyraTor.Controls.RTF
         #endregion
         private void SelectionChanged()
         {
-            System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
             var selectionTextRange = new TextRange(RichTextControl.Selection.Start, RichTextControl.Selection.End);
             // String comparison: a selection with mixed weights yields UnsetValue, whose text is
             // not "Bold", so IsBold is false. IsItalic works the same way.
@@ -380,7 +377,6 @@ namespace SyraTor.Controls.RTF
             selectedFontSize = selectionTextRange.GetPropertyValue(FlowDocument.FontSizeProperty).ToString();
             NotifyPropertyChanged(nameof(this.SelectedFontSize));
             NotifyPropertyChanged(nameof(this.SelectedFontStyle));
-            sw.Stop();
         }
         #region DependencyProperties
         /// <summary>
