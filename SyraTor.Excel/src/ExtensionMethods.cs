@@ -13,15 +13,15 @@ namespace SyraTor.Excel
         /// Used when a placeholder is only part of a cell's text; types not listed, and null,
         /// become an empty string.
         /// </summary>
-        private static string GeneralToString(object var)
+        private static string GeneralToString(object value)
         {
-            if (var == null) return "";
-            if (var is String) return (string)var;
-            if (var is int) return ((int)var).ToString();
-            if (var is double) return ((double)var).ToString();
+            if (value == null) return "";
+            if (value is String) return (string)value;
+            if (value is int) return ((int)value).ToString();
+            if (value is double) return ((double)value).ToString();
             // Dates keep only the short date part in the current culture.
-            if (var is DateTime) return ((DateTime)var).ToShortDateString();
-            if (var is TimeSpan) return ((TimeSpan)var).ToString();
+            if (value is DateTime) return ((DateTime)value).ToShortDateString();
+            if (value is TimeSpan) return ((TimeSpan)value).ToString();
             return "";
 
 
