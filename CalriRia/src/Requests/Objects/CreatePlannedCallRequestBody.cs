@@ -31,9 +31,9 @@ namespace CalriRia.Requests.Objects
 
             this.clientIds = clientIds;
             // Unix epoch; subtracting it from the UTC time gives seconds since 1970.
-            var dateTimeOffset = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // Fractions are truncated, e.g. 1970-01-01 00:01:30.9 UTC gives 90.
-            plannedTimeUnix = (long) (plannedDate.ToUniversalTime() - dateTimeOffset).TotalSeconds;
+            plannedTimeUnix = (long) (plannedDate.ToUniversalTime() - unixEpoch).TotalSeconds;
         }
 
         public List<string> clientIds { get; private set; }
