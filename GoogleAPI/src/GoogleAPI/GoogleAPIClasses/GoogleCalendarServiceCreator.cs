@@ -15,11 +15,11 @@ namespace GoogleAPI.GoogleAPIClasses
         static string BaseUri => System.Environment.GetEnvironmentVariable("GOOGLE_CALENDAR_BASE_URL");
 
 
-        public CalendarService CreateService(UserCredential credentail)
+        public CalendarService CreateService(UserCredential credential)
         {
             return new CalendarService(new BaseClientService.Initializer
             {
-                HttpClientInitializer = credentail,
+                HttpClientInitializer = credential,
                 ApplicationName = GoogleResources.ApplicationName,
                 BaseUri = BaseUri
             });

@@ -14,7 +14,7 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
         public UserCredential CreateOrGetUserCred(Action<AuthenticationResponses> CallBack = null)
         {
             
-            UserCredential UserCredential;
+            UserCredential userCredential;
             
 
             string credPath;
@@ -35,7 +35,7 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
 
                 try
                 {
-                    UserCredential = GoogleWebAuthorizationBroker.AuthorizeAsync(
+                    userCredential = GoogleWebAuthorizationBroker.AuthorizeAsync(
                     GoogleClientSecrets.FromStream(stream).Secrets,
                     GoogleResources.GoogleResources.Scopes,
                     "user",
@@ -64,7 +64,7 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
 
                 
             }
-            return UserCredential;
+            return userCredential;
         }
         public async Task CreateUserCred(Action<AuthenticationResponses> CallBack)
         {

@@ -22,14 +22,14 @@ namespace SyraTor.GoogleAPI.GoogleAPIClasses
 
 
             GoogleCalendarEventCreator eventCreator = new GoogleCalendarEventCreator();
-            var t = eventCreator.CreateEvent(googleEvent);
+            var newEvent = eventCreator.CreateEvent(googleEvent);
             try
             {
-                EventsResource.InsertRequest request = service.Events.Insert(t, "primary");
+                EventsResource.InsertRequest request = service.Events.Insert(newEvent, "primary");
 
-                var r = await request.ExecuteAsync();
+                var insertedEvent = await request.ExecuteAsync();
 
-                return r.Id;
+                return insertedEvent.Id;
             }
             catch
             {
