@@ -14,16 +14,16 @@ namespace GarreVex.Windows.DataAccessLayer
         List<string> FileQueryRegexRules;
 
         /// <summary>
-        /// A value of -1 turns the periodic reconnect off. Any other value is used as seconds,
-        /// despite the parameter name, so 5 means a reconnect every 5 seconds.
+        /// A value of -1 turns the periodic reconnect off. Any other value is the period in
+        /// seconds, so 5 means a reconnect every 5 seconds.
         /// </summary>
-        public DataBaseConfig(string filePath, string password, string dataBaseConnectionName, int reconnectDbAfterMinutes = -1)
+        public DataBaseConfig(string filePath, string password, string dataBaseConnectionName, int reconnectDbAfterSeconds = -1)
         {
             FilePath = filePath;
             Password = password;
             DataBaseConnectionName = dataBaseConnectionName;
-            ResartConnectionPeriodically = reconnectDbAfterMinutes != -1;
-            ReconnectDataBaseAfterSeconds = reconnectDbAfterMinutes;
+            ResartConnectionPeriodically = reconnectDbAfterSeconds != -1;
+            ReconnectDataBaseAfterSeconds = reconnectDbAfterSeconds;
         }
         public string FilePath { get; set; }
         internal string Password { get; set; }

@@ -117,7 +117,6 @@ namespace GarreVex.Windows.DataAccessLayer
                     var table = GetLiteCollection<T>();
                     if (Config.PreventOverwrite)
                     {
-                        int counter = 0;
                         foreach (var item in toSave)
                         {
                             var obj = table.FindById(item.GetID());
@@ -137,7 +136,6 @@ namespace GarreVex.Windows.DataAccessLayer
                                 item.ReportSaveAttempt();
                                 table.Upsert(item);
                                 item.ReportSaveSuccess();
-                                counter++;
                             }
                         }
                     }
